@@ -167,7 +167,7 @@ public class GameManager : MonoBehaviour
 
 
 
-    public void Pause(bool pause)
+    public void Pause(bool pause = true)
     {
         if (pause)
         {

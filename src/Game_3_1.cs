@@ -34,6 +34,7 @@ public class Game_3_1 : MonoBehaviour
     {
         InitButtons();
         GameManager.Instance.LastGame(StoryType.STORY_3_1);
+        GameManager.Instance.CreatStoryProgress(StoryType.STORY_3_1);
     }
 
     /// <summary>
