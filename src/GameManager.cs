@@ -148,6 +148,9 @@ public class GameManager : MonoBehaviour
     public void Home()
     {
         InitGameResult();
+        // Events still queued by the story left behind would bring it back.
+        OnQueenClear();
+        StopAllCoroutines();
         if (gamesPanel.childCount != 0)
         {
             DestroyImmediate(gamesPanel.GetChild(0).gameObject);
