@@ -65,6 +65,7 @@ public class Player
     public void Play(StoryType story)
     {
         Capture(() => GameManager.Instance.SelectEvent(story));
+        Do("wait 0.04");
     }
 
     string Capture(Action action)
@@ -81,6 +82,7 @@ public class Player
             Console.SetOut(console);
         }
         output.Append(writer);
+        Xunit.Assert.DoesNotContain("exception:", writer.ToString());
         return writer.ToString();
     }
 }
