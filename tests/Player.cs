@@ -68,7 +68,7 @@ public class Player
         Do("wait 0.04");
     }
 
-    string Capture(Action action)
+    public string Capture(Action action)
     {
         TextWriter console = Console.Out;
         StringWriter writer = new StringWriter();
