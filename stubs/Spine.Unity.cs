@@ -7,12 +7,10 @@ namespace Spine
     public class AnimationState
     {
         internal string animation;
-        internal bool loop;
 
         public void SetAnimation(int trackIndex, string animationName, bool loop)
         {
             animation = animationName;
-            this.loop = loop;
         }
     }
 }

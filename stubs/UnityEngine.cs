@@ -108,7 +108,6 @@ namespace UnityEngine
                 sceneToLoad = null;
                 LoadScene(name);
             }
-            keys.Clear();
         }
 
         static List<Behaviour> LiveBehaviours()
