@@ -41,7 +41,6 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToList())
                 Kill(go);
-            objects.Clear();
             routines.Clear();
             toDestroy.Clear();
             keys.Clear();
@@ -157,8 +156,8 @@ namespace UnityEngine
                     b.isOn = false;
                     Call(b, "OnDisable");
                 }
-                if (!active)
-                    routines.ForEach(r => r.dead |= r.owner == b && r.routine != null);
+                if (!active && b is MonoBehaviour script)
+                    script.StopAllCoroutines();
             }
             foreach (Transform child in go.transform.children.ToList())
                 Refresh(child.gameObject);
