@@ -15,6 +15,10 @@ public class Game_1_1 : MonoBehaviour
     public Animator animator_Left;
     public Animator animator_Right;
     /// <summary>
+    /// Set by the first choice, so a second tap can't record and queue the other route too.
+    /// </summary>
+    private bool isSelected = false;
+    /// <summary>
     /// The pause button is looked up by the child name "PauseBtn", so renaming that child breaks
     /// this lookup.
     /// </summary>
@@ -49,6 +53,11 @@ public class Game_1_1 : MonoBehaviour
 
     public void OnClickLeft()
     {
+        if (isSelected)
+        {
+            return;
+        }
+        isSelected = true;
         SoundManager.Instance.OverridePlayOneShot(AudioClipType.BUTTON_CLICKED);
         skeletonGraphic.AnimationState.SetAnimation(0, "RUN", true);
         animator.Play("Player_Run_1_1_2");
@@ -60,6 +69,11 @@ public class Game_1_1 : MonoBehaviour
     }
     public void OnClickRight()
     {
+        if (isSelected)
+        {
+            return;
+        }
+        isSelected = true;
         SoundManager.Instance.OverridePlayOneShot(AudioClipType.BUTTON_CLICKED);
         skeletonGraphic.AnimationState.SetAnimation(0, "RUN", true);
         animator.Play("Player_Run_1_1_1");

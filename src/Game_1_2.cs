@@ -14,6 +14,10 @@ public class Game_1_2 : MonoBehaviour
     public Animator animator;
     public Animator animator_Left;
     public Animator animator_Right;
+    /// <summary>
+    /// Set by the first choice, so a second tap can't record and queue the other route too.
+    /// </summary>
+    private bool isSelected = false;
     private void InitButtons()
     {
         pauseButton = this.transform.Find("PauseBtn").GetComponent<Button>();
@@ -45,6 +49,11 @@ public class Game_1_2 : MonoBehaviour
     }
     public void OnClickLeft()
     {
+        if (isSelected)
+        {
+            return;
+        }
+        isSelected = true;
         SoundManager.Instance.OverridePlayOneShot(AudioClipType.BUTTON_CLICKED);
         skeletonGraphic.AnimationState.SetAnimation(0, "RUN", true);
         animator.Play("Player_Run_1_1_2");
@@ -55,6 +64,11 @@ public class Game_1_2 : MonoBehaviour
     }
     public void OnClickRight()
     {
+        if (isSelected)
+        {
+            return;
+        }
+        isSelected = true;
         SoundManager.Instance.OverridePlayOneShot(AudioClipType.BUTTON_CLICKED);
         skeletonGraphic.AnimationState.SetAnimation(0, "RUN", true);
         animator.Play("Player_Run_1_1_1");

@@ -12,6 +12,10 @@ public class Game_1_3 : MonoBehaviour
     public Animator[] arrowAnimators;
     public Animator Player;
     private SkeletonGraphic skeletonGraphic;
+    /// <summary>
+    /// Set by the first choice, so a second tap can't record and queue the other route too.
+    /// </summary>
+    private bool isSelected = false;
 
     void InitButtons()
     {
@@ -54,6 +58,11 @@ public class Game_1_3 : MonoBehaviour
     /// </summary>
     public void OnClickRight()
     {
+        if (isSelected)
+        {
+            return;
+        }
+        isSelected = true;
 
         SoundManager.Instance.OverridePlayOneShot(AudioClipType.BUTTON_CLICKED);
         HideArrows();
@@ -69,6 +78,11 @@ public class Game_1_3 : MonoBehaviour
     }
     public void OnClickLeft()
     {
+        if (isSelected)
+        {
+            return;
+        }
+        isSelected = true;
         SoundManager.Instance.OverridePlayOneShot(AudioClipType.BUTTON_CLICKED);
 
         HideArrows();

@@ -75,12 +75,13 @@ public class Game_2_2 : MonoBehaviour
         GameManager.Instance.AddStoryProgress(StoryType.STORY_2_2, 1);
     }
     /// <summary>
-    /// This path leaves the buttons enabled and the arrows showing, so a second tap within the 0.5s
-    /// before the switch records and queues the choice again.
+    /// Win route: straight to END_2_2 after 0.5s.
     /// </summary>
     public void OnClickWin()
     {
         SoundManager.Instance.OverridePlayOneShot(AudioClipType.BUTTON_CLICKED);
+
+        disableButtons();
         GameManager.Instance.NextGame(StoryType.END_2_2,0.5f);
         GameManager.Instance.AddStoryProgress(StoryType.STORY_2_2, 2);
 
