@@ -16,7 +16,7 @@ public class SDKManager : MonoBehaviour
         {
             if (!instance)
             {
-                instance = new SDKManager();
+                instance = new GameObject("SDKManager").AddComponent<SDKManager>();
             }
             return instance;
         }
